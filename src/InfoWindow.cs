@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class InfoWindow : MonoBehaviour
+{
+    public void OnMouseDown()
+    {                     
+             GUI.InstanceGUI.ifInfoOpened = false;
+             Destroy(this.gameObject);
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class ReloadTranslation : MonoBehaviour
+{
+
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+
+
+}
