@@ -269,6 +269,7 @@ public class ScrollList : MonoBehaviour
             RectTransform rect = mapsToLoadList[i].GetComponent<RectTransform>();
 
             float x = -containerRectTransform.rect.width / 2 + width * (i % columnCount);
+            j = i / columnCount + 1; // the row of this cell, counted from 1
             float y = containerRectTransform.rect.height / 2 - height * j; // Top y and bottom y
 
             rect.offsetMin = new Vector2(x, y); // this will unstretch and give it size delta as the original prefab.
