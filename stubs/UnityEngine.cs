@@ -252,7 +252,7 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return new Vector3(x, y, 0).ToString();
+            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
         }
     }
 
