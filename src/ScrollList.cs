@@ -517,7 +517,7 @@ public class ScrollList : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (mapsToLoadList.Count == 0)
+        if (mapsToLoadList.Count == 0 && allmapchecked)
         {
             checkBuyMap();
             ConstructMapList();

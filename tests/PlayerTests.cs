@@ -67,6 +67,15 @@ public class PlayerTests
         Assert.True(Interactable(Cells + "EuropeanRussiaMap/DonateButton"));
         Assert.Equal("85", TextOf(Cells + "BigRussianMap/NumberArticles"));
         Assert.Equal("15.5 %", TextOf(Cells + "FarEastMap/Rating"));
+
+        // A store that answers after the catalogue has loaded: the list is still built once.
+        Player.Start();
+        Shopscript.Instance.readyShop = false;
+        Do("click Canvas/FirstMenu/Maps");
+        Shopscript.Instance.readyShop = true;
+        Player.Run();
+        Assert.Equal(5, ScrollList.InstanceList.mapsToLoadList.Count);
+        Assert.DoesNotContain(Engine.Active(), g => g.name == "MapCell(Clone)");
     }
 
     [Fact]
