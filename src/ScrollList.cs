@@ -165,6 +165,10 @@ public class ScrollList : MonoBehaviour
             {
                 Debug.Log(www.error + " i = " + i);
                 Debug.Log(asseturl);
+                loadedMaps.mapspool[i].ifDownloaded = false;
+                DefineCell(i);
+                mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().interactable = true;
+                DownloadPanel.SetActive(false);
                 yield break;
             }
 

@@ -193,13 +193,15 @@ public class PlayerTests
     }
 
     [Fact]
-    public void BundleTheServerLacksIsLoggedAndItsButtonStaysOff()
+    public void BundleTheServerLacksIsLoggedAndItsCellOffersDownloadAgain()
     {
         Do("click Canvas/FirstMenu/Maps");
         ScrollList.InstanceList.loadedMaps.mapspool[2].donateID = "missing";
         Do("click " + Cells + "SiberiaMap/LoadButton");
         Assert.True(Logged("404 File not found i = 2"));
-        Assert.False(Interactable(Cells + "SiberiaMap/LoadButton"));
+        Assert.Null(GameObject.Find("Canvas/DownloadPanel"));
+        Assert.Equal("Download", TextOf(Cells + "SiberiaMap/LoadButton/Text"));
+        Assert.True(Interactable(Cells + "SiberiaMap/LoadButton"));
         Assert.False(File.Exists(Dlc("missing.dlc")));
     }
 
