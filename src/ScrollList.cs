@@ -479,7 +479,6 @@ public class ScrollList : MonoBehaviour
 
                 asseturl[i] = "http://maps.example/images/mapofrussia/assets/" + loadedMaps.mapspool[i].donateID + ".dlc";
                 DLCPath[i] = DLCFolderPath + IO.Path.GetFileName(asseturl[i]);
-                IO.File.Delete(DLCPath[i]);
                     downloadtext.text = u2 + " of " + u;
                     using (WWW www = new WWW(asseturl[i]))
                     {
@@ -497,11 +496,12 @@ public class ScrollList : MonoBehaviour
                         {
                             Debug.Log(www.error + " i = " + i);
                             Debug.Log(asseturl);
-                            yield break;
+                            break;
                         }
 
 
                         // Save to disk
+                        IO.File.Delete(DLCPath[i]);
                         IO.File.WriteAllBytes(DLCPath[i], www.bytes);
                         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().interactable = true;
                         yield return null;

@@ -245,6 +245,14 @@ public class PlayerTests
         Assert.Equal("Assets/Scenes/SiberiaMap.unity\n", File.ReadAllText(Dlc("siberia.dlc")));
         Assert.Null(GameObject.Find("Canvas/DownloadPanel"));
         Assert.Equal("Download", ScrollList.InstanceList.downloadtext.text);
+
+        // A fetch that fails keeps the old bundle and still hides the panel.
+        ScrollList.InstanceList.loadedMaps.mapspool[2].donateID = "missing";
+        File.WriteAllText(Dlc("missing.dlc"), "old");
+        Do("click Canvas/MapsMenu/Update");
+        Assert.Equal("old", File.ReadAllText(Dlc("missing.dlc")));
+        Assert.Null(GameObject.Find("Canvas/DownloadPanel"));
+        Assert.Equal("Download", ScrollList.InstanceList.downloadtext.text);
     }
 
     [Fact]
