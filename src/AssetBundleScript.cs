@@ -28,6 +28,7 @@ public class AssetBundleScript : MonoBehaviour
             {
                 Debug.Log(Path.GetFileNameWithoutExtension(VARIABLE));
             }
+            assetBundle.Unload(false);
         }
     }
 }

@@ -52,6 +52,7 @@ public class ScrollList : MonoBehaviour
         }
         yield return reader;
         string dataAsJson = reader.text;
+        reader.Dispose();
         if (!IO.Directory.Exists(DLCFolderPath))
         {
             IO.Directory.CreateDirectory(DLCFolderPath);
@@ -132,7 +133,7 @@ public class ScrollList : MonoBehaviour
             {
                 singleassetbundle.Unload(true);
             }
-            singleassetbundle = AssetBundle.LoadFromFile(dlcPath);
+            this.singleassetbundle = singleassetbundle = AssetBundle.LoadFromFile(dlcPath);
             yield return singleassetbundle;
             SceneManager.LoadScene(IO.Path.GetFileNameWithoutExtension(singleassetbundle.GetAllScenePaths()[0]));
         
