@@ -24,9 +24,9 @@ public class AssetBundleScript : MonoBehaviour
 
             assetBundle = www.assetBundle;
             string[] scenePaths = assetBundle.GetAllScenePaths();
-            foreach (var VARIABLE in scenePaths)
+            foreach (string scenePath in scenePaths)
             {
-                Debug.Log(Path.GetFileNameWithoutExtension(VARIABLE));
+                Debug.Log(Path.GetFileNameWithoutExtension(scenePath));
             }
             assetBundle.Unload(false);
         }

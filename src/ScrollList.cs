@@ -88,14 +88,14 @@ public class ScrollList : MonoBehaviour
 
                 if (loadedMaps.mapspool[i].ifPaid && loadedMaps.mapspool[i].shopID != "none")
                 {
-                    bool a = Shopscript.CheckBuyState(loadedMaps.mapspool[i].shopID);
+                    bool bought = Shopscript.CheckBuyState(loadedMaps.mapspool[i].shopID);
 
-                    if (a)
+                    if (bought)
                     {
                         loadedMaps.mapspool[i].ifUnblocked = true;
                     }
-                    else if (!a
-                    ) {
+                    else if (!bought)
+                    {
                         loadedMaps.mapspool[i].ifUnblocked = false;
                     }
                 }
@@ -230,7 +230,7 @@ public class ScrollList : MonoBehaviour
         int j = 0;
         for (int i = 0; i < numberofAllMaps; i++)
         {
-            int templ = i;
+            int mapIndex = i;
             asseturl[i]= "http://maps.example/images/mapofrussia/assets/" + loadedMaps.mapspool[i].donateID + ".dlc";
             mapsToLoadList.Add(Object.Instantiate(mapPrefab,
                 gameObject.transform, false));
@@ -244,7 +244,7 @@ public class ScrollList : MonoBehaviour
             {
                 mapsToLoadList[i].transform.Find("DonateButton").GetComponent<Button>().onClick.RemoveAllListeners();
                 mapsToLoadList[i].transform.Find("DonateButton").GetComponent<Button>().onClick
-                    .AddListener(() => Shopscript.Instance.BuyProductID(loadedMaps.mapspool[templ].donateID));
+                    .AddListener(() => Shopscript.Instance.BuyProductID(loadedMaps.mapspool[mapIndex].donateID));
             }
             else if (loadedMaps.mapspool[i].donateID == "none")
             {
@@ -304,7 +304,6 @@ public class ScrollList : MonoBehaviour
     public void DefineCell(int i)
     {
         Button[] loadButtonWaiting = new Button[loadedMaps.mapspool.Count];
-        int templ = i;
         if (loadedMaps.mapspool[i].ifCreated)
         {
             if (loadedMaps.mapspool[i].ifBundle)
@@ -319,14 +318,14 @@ public class ScrollList : MonoBehaviour
                         {
                             mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick.RemoveAllListeners();
                             mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick
-                                .AddListener(() => LoadSceneFromBundle(templ));
+                                .AddListener(() => LoadSceneFromBundle(i));
                             mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().transform.Find("Text").GetComponent<Text>().text = LeanLocalization.GetTranslationText("Load");
                         }
                         else if (!loadedMaps.mapspool[i].ifDownloaded)
                         {
                             mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick.RemoveAllListeners();
                             mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick
-                                .AddListener(() => DownloadAssetBundle(templ));
+                                .AddListener(() => DownloadAssetBundle(i));
                             mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().transform.Find("Text").GetComponent<Text>().text = LeanLocalization.GetTranslationText("Download");
 
 
@@ -337,7 +336,7 @@ public class ScrollList : MonoBehaviour
                     {
                         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick.RemoveAllListeners();
                         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick
-                            .AddListener(() => Shopscript.Instance.BuyProductID(loadedMaps.mapspool[templ].shopID));
+                            .AddListener(() => Shopscript.Instance.BuyProductID(loadedMaps.mapspool[i].shopID));
                         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().transform.Find("Text").GetComponent<Text>().text = LeanLocalization.GetTranslationText("Buy");
                         
                     }
@@ -349,7 +348,7 @@ public class ScrollList : MonoBehaviour
                         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick
                             .RemoveAllListeners();
                         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick
-                            .AddListener(() => LoadSceneFromBundle(templ));
+                            .AddListener(() => LoadSceneFromBundle(i));
                         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().transform.Find("Text")
                             .GetComponent<Text>().text = LeanLocalization.GetTranslationText("Load");
                     }
@@ -358,7 +357,7 @@ public class ScrollList : MonoBehaviour
                         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick
                             .RemoveAllListeners();
                         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick.AddListener(
-                            () => DownloadAssetBundle(templ));
+                            () => DownloadAssetBundle(i));
                         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().transform.Find("Text")
                             .GetComponent<Text>().text = LeanLocalization.GetTranslationText("Download");
                     }
@@ -368,7 +367,7 @@ public class ScrollList : MonoBehaviour
             else if (!loadedMaps.mapspool[i].ifBundle)
             {
                 mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().onClick.AddListener(
-                    () => SceneManager.LoadScene(loadedMaps.mapspool[templ].NameOfMap));
+                    () => SceneManager.LoadScene(loadedMaps.mapspool[i].NameOfMap));
             }
         }
         else if (!loadedMaps.mapspool[i].ifCreated)
@@ -469,7 +468,7 @@ public class ScrollList : MonoBehaviour
     {
         string[] DLCPath = new string[loadedMaps.mapspool.Count];
         string[] asseturl = new string[loadedMaps.mapspool.Count];
-        int u2 = 1;
+        int current = 1;
         DownloadPanel.SetActive(true);
 
         for (int i = 0; i < numberofAllMaps; i++)
@@ -480,7 +479,7 @@ public class ScrollList : MonoBehaviour
 
                 asseturl[i] = "http://maps.example/images/mapofrussia/assets/" + loadedMaps.mapspool[i].donateID + ".dlc";
                 DLCPath[i] = DLCFolderPath + IO.Path.GetFileName(asseturl[i]);
-                    downloadtext.text = u2 + " of " + u;
+                    downloadtext.text = current + " of " + u;
                     using (WWW www = new WWW(asseturl[i]))
                     {
 
@@ -509,7 +508,7 @@ public class ScrollList : MonoBehaviour
                     }
 
                     mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().interactable = true;
-                    u2++;
+                    current++;
                 
             }
         }
