@@ -80,9 +80,6 @@ public class ScrollList : MonoBehaviour
 
     public void checkBuyMap()
     {
-        string[] asseturl = new string[loadedMaps.mapspool.Count];
-        string[] DLCPath = new string[loadedMaps.mapspool.Count];
-       
             for (int i = 0; i < numberofAllMaps; i++)
             {
 
@@ -108,11 +105,11 @@ public class ScrollList : MonoBehaviour
                 {
                     loadedMaps.mapspool[i].ifBundle = true;
                 }
-                asseturl[i]= "http://maps.example/images/mapofrussia/assets/" + loadedMaps.mapspool[i].donateID + ".dlc";
-                DLCPath[i] = DLCFolderPath + IO.Path.GetFileName(asseturl[i]);
-                if (IO.File.Exists(DLCPath[i]))
+                string asseturl = "http://maps.example/images/mapofrussia/assets/" + loadedMaps.mapspool[i].donateID + ".dlc";
+                string dlcPath = DLCFolderPath + IO.Path.GetFileName(asseturl);
+                if (IO.File.Exists(dlcPath))
                 {
-                    loadedMaps.mapspool[i].ifDownloaded = IO.File.Exists(DLCPath[i]);
+                    loadedMaps.mapspool[i].ifDownloaded = IO.File.Exists(dlcPath);
                 }
 
                 if (loadedMaps.mapspool[i].MapBundle != null)
@@ -142,11 +139,9 @@ public class ScrollList : MonoBehaviour
 
     private IEnumerator DownloadAsset(int i, string asseturl, AssetBundle singleassetbundle)
     {
-        string[] DLCPath = new string[loadedMaps.mapspool.Count];
-        string[] MANIFESTPath = new string[loadedMaps.mapspool.Count];
-        DLCPath[i] = DLCFolderPath + IO.Path.GetFileName(asseturl);
+        string dlcPath = DLCFolderPath + IO.Path.GetFileName(asseturl);
         string manifesturl = asseturl + ".manifest";
-        MANIFESTPath[i] = DLCFolderPath + IO.Path.GetFileName(manifesturl);
+        string manifestPath = DLCFolderPath + IO.Path.GetFileName(manifesturl);
 
         DownloadPanel.SetActive(true);
         mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().interactable = false;
@@ -175,7 +170,7 @@ public class ScrollList : MonoBehaviour
 
 
             // Save to disk
-            System.IO.File.WriteAllBytes(DLCPath[i], www.bytes);
+            System.IO.File.WriteAllBytes(dlcPath, www.bytes);
             mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().interactable = true;
             DownloadPanel.SetActive(false);
         }
@@ -201,7 +196,7 @@ public class ScrollList : MonoBehaviour
 
 
             // Save to disk
-            System.IO.File.WriteAllBytes(MANIFESTPath[i], www.bytes);
+            System.IO.File.WriteAllBytes(manifestPath, www.bytes);
             mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().interactable = true;
             DownloadPanel.SetActive(false);
 
@@ -211,7 +206,6 @@ public class ScrollList : MonoBehaviour
 
     public  void ConstructMapList()
     {
-        string[] asseturl = new string[loadedMaps.mapspool.Count];
         RectTransform rowRectTransform = mapPrefab.GetComponent<RectTransform>();
         RectTransform containerRectTransform = gameObject.GetComponent<RectTransform>();
         itemCount = numberofAllMaps;
@@ -219,7 +213,6 @@ public class ScrollList : MonoBehaviour
         float ratio = width / rowRectTransform.rect.width;
         float height = rowRectTransform.rect.height * ratio;
         int rowCount = itemCount / columnCount;
-        Button[] donateButton = new Button[loadedMaps.mapspool.Count];
 
         float scrollHeight = height * rowCount;
         containerRectTransform.offsetMin = new Vector2(containerRectTransform.offsetMin.x,
@@ -231,7 +224,6 @@ public class ScrollList : MonoBehaviour
         for (int i = 0; i < numberofAllMaps; i++)
         {
             int mapIndex = i;
-            asseturl[i]= "http://maps.example/images/mapofrussia/assets/" + loadedMaps.mapspool[i].donateID + ".dlc";
             mapsToLoadList.Add(Object.Instantiate(mapPrefab,
                 gameObject.transform, false));
             mapsToLoadList[i].name = loadedMaps.mapspool[i].NameOfMap;
@@ -248,9 +240,7 @@ public class ScrollList : MonoBehaviour
             }
             else if (loadedMaps.mapspool[i].donateID == "none")
             {
-                
-                donateButton[i] = mapsToLoadList[i].transform.Find("DonateButton").GetComponent<Button>();
-                donateButton[i].interactable = false;
+                mapsToLoadList[i].transform.Find("DonateButton").GetComponent<Button>().interactable = false;
             }
 
             if (Resources.Load(loadedMaps.mapspool[i].NameOfMap, typeof(Sprite)) != null)
@@ -303,7 +293,6 @@ public class ScrollList : MonoBehaviour
 
     public void DefineCell(int i)
     {
-        Button[] loadButtonWaiting = new Button[loadedMaps.mapspool.Count];
         if (loadedMaps.mapspool[i].ifCreated)
         {
             if (loadedMaps.mapspool[i].ifBundle)
@@ -372,8 +361,7 @@ public class ScrollList : MonoBehaviour
         }
         else if (!loadedMaps.mapspool[i].ifCreated)
         {
-            loadButtonWaiting[i] = mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>();
-            loadButtonWaiting[i].interactable = false;
+            mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().interactable = false;
             mapsToLoadList[i].transform.Find("LoadButton").GetComponent<Button>().transform.Find("Text").GetComponent<Text>().text = LeanLocalization.GetTranslationText("comingSoon");
         }
         
@@ -382,13 +370,10 @@ public class ScrollList : MonoBehaviour
 
     public void DownloadAssetBundle(int i)
     {
-        string[] asseturl = new string[loadedMaps.mapspool.Count];
-     
-
-        asseturl[i] = "http://maps.example/images/mapofrussia/assets/" +
-                      loadedMaps.mapspool[i].donateID+
-                      ".dlc";
-        StartCoroutine(DownloadAsset(i, asseturl[i], singleassetbundle));
+        string asseturl = "http://maps.example/images/mapofrussia/assets/" +
+                          loadedMaps.mapspool[i].donateID+
+                          ".dlc";
+        StartCoroutine(DownloadAsset(i, asseturl, singleassetbundle));
         loadedMaps.mapspool[i].MapBundle = singleassetbundle;
         loadedMaps.mapspool[i].ifDownloaded = true;
         DefineCell(i);
@@ -396,28 +381,20 @@ public class ScrollList : MonoBehaviour
 
     public void LoadAssetBundleFromFile(int i)
     {
-        
-        string[] asseturl = new string[loadedMaps.mapspool.Count];
-     
-
-        asseturl[i] = "http://maps.example/images/mapofrussia/assets/" +
-                      loadedMaps.mapspool[i].donateID+
-                      ".dlc";
-        Debug.Log(asseturl[i]+" inner");
-        StartCoroutine(LoadAssetFromFile(i, asseturl[i], singleassetbundle));
+        string asseturl = "http://maps.example/images/mapofrussia/assets/" +
+                          loadedMaps.mapspool[i].donateID+
+                          ".dlc";
+        Debug.Log(asseturl+" inner");
+        StartCoroutine(LoadAssetFromFile(i, asseturl, singleassetbundle));
         DefineCell(i);
     }
 
     public void LoadSceneFromBundle(int i)
     {
-        string[] DLCPath = new string[loadedMaps.mapspool.Count];
-        string[] asseturl = new string[loadedMaps.mapspool.Count];
-        
         string url = "http://maps.example/images/mapofrussia/assets/" +
                      loadedMaps.mapspool[i].donateID+
                      ".dlc";
         Debug.Log(url+" inner");
-        DLCPath[i] = DLCFolderPath + IO.Path.GetFileName(asseturl[i]);
         if (singleassetbundle != null)
         {
             singleassetbundle.Unload(true);
@@ -428,17 +405,13 @@ public class ScrollList : MonoBehaviour
 
     public void BuyMap(int i)
     {
-        string[] DLCPath = new string[loadedMaps.mapspool.Count];
-        string[] asseturl = new string[loadedMaps.mapspool.Count];
-     
+        string asseturl = "http://maps.example/images/mapofrussia/assets/" +
+                          loadedMaps.mapspool[i].donateID+
+                          ".dlc";
+        string dlcPath = DLCFolderPath + IO.Path.GetFileName(asseturl);
+        Debug.Log(dlcPath+ " DLCPath [i], i = "+i);
 
-        asseturl[i] = "http://maps.example/images/mapofrussia/assets/" +
-                      loadedMaps.mapspool[i].donateID+
-                      ".dlc";
-        DLCPath[i] = DLCFolderPath + IO.Path.GetFileName(asseturl[i]);
-        Debug.Log(DLCPath[i]+ " DLCPath [i], i = "+i);
-
-        if (IO.File.Exists(DLCPath[i]))
+        if (IO.File.Exists(dlcPath))
         {
             LoadSceneFromBundle(i);
             Debug.Log("LoadSceneFromBundle");
